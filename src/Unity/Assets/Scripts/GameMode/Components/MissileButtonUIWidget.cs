@@ -81,7 +81,7 @@ public class MissileButtonUIWidget : MonoBehaviour, IGameModeUIWidget
     private bool CheckIsMissileAvailable()
     {
         if (gameMode.GetPlayerJetController().curAerobatic == null ||
-        gameMode.GetPlayerJetController().curAerobatic.aerobatic == AerobaticType.Loop)
+        gameMode.GetPlayerJetController().curAerobatic.aerobatic == Aerobatics.Loop)
         {
             if (cooldownCoroutine == null && gameMode.enemies.Where(x => x.transform.position.z - gameMode
             .GetPlayerJetController().gameObject.transform.position.z > 30f).Count() > 0) {

@@ -1,0 +1,6 @@
+public enum JetControlType
+{
+    Gamepad,
+    Gyroscope,
+    Joystick
+}

@@ -1,0 +1,5 @@
+public enum Aerobatics
+{
+    BarrelRoll,
+    Loop
+}

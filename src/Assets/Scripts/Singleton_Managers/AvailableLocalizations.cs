@@ -1,0 +1,5 @@
+public enum AvailableLocalizations
+{
+    ENG,
+    RUS
+}

@@ -1,0 +1,8 @@
+using System;
+
+public interface IManager
+{
+    void Initialize(Action callback);
+
+    ManagerStates GetCurrentState();
+}

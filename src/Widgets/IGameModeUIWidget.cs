@@ -1,0 +1,4 @@
+public interface IGameModeUIWidget
+{
+    void Initialize(AbstractComponentGameMode gameMode);
+}

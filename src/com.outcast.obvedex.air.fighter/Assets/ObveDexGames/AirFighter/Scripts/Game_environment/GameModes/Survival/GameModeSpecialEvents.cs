@@ -1,0 +1,7 @@
+public enum GameModeSpecialEvents
+{
+    misilleDodge,
+    enemyDestroyed,
+    enemyDestroyedWithMachineGun,
+    enemiesRouted
+}

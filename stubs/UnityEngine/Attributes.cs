@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine's attributes and small enums (plain replacement of the Unity engine, see README).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type0;
+        public readonly Type m_Type1;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+    }
+
+    public enum Space
+    {
+        World,
+        Self
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor,
+        OSXPlayer,
+        WindowsPlayer,
+        WindowsEditor,
+        IPhonePlayer,
+        Android,
+        LinuxPlayer,
+        LinuxEditor
+    }
+
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for UnityEngine.AudioClip and AudioSource (plain replacement of the Unity engine, see README).
+// There is no audio device: a source only remembers what it was asked to play.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        private AudioClip()
+        {
+        }
+
+        // Host side: a named clip (the engine loads clips from assets).
+        public static AudioClip Create(string name)
+        {
+            return new AudioClip { name = name };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private float m_Pitch = 1f;
+        [SerializeField] private bool m_Mute;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_PlayOnAwake = true;
+        private bool playing;
+
+        public AudioClip clip
+        {
+            get { return m_Clip; }
+            set { m_Clip = value; }
+        }
+
+        public float volume
+        {
+            get { return m_Volume; }
+            set { m_Volume = Mathf.Clamp01(value); }
+        }
+
+        public float pitch
+        {
+            get { return m_Pitch; }
+            set { m_Pitch = Mathf.Clamp(value, -3f, 3f); }
+        }
+
+        public bool mute
+        {
+            get { return m_Mute; }
+            set { m_Mute = value; }
+        }
+
+        public bool loop
+        {
+            get { return m_Loop; }
+            set { m_Loop = value; }
+        }
+
+        public bool playOnAwake
+        {
+            get { return m_PlayOnAwake; }
+            set { m_PlayOnAwake = value; }
+        }
+
+        public bool isPlaying => playing && isActiveAndEnabled;
+
+        // The clip most recently started by PlayOneShot or Play (for the host to see).
+        public AudioClip lastPlayedClip { get; private set; }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (clip == null)
+            {
+                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+                return;
+            }
+            if (CanPlay())
+            {
+                lastPlayedClip = clip;
+            }
+        }
+
+        public void Play()
+        {
+            if (m_Clip != null && CanPlay())
+            {
+                playing = true;
+                lastPlayedClip = m_Clip;
+            }
+        }
+
+        public void Stop()
+        {
+            playing = false;
+        }
+
+        private bool CanPlay()
+        {
+            if (isActiveAndEnabled)
+            {
+                return true;
+            }
+            Debug.LogWarning("Can not play a disabled audio source");
+            return false;
+        }
+    }
+}
