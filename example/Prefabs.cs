@@ -270,7 +270,7 @@ namespace AirFighter.Example
                 ("normalOutlineColor", Color.black), ("targetBehindOutlineColor", Color.white));
 
             PursuitHelpMessagesUIWidget help = Go("helpMessagesWidget", c, ui: true).AddComponent<PursuitHelpMessagesUIWidget>();
-            Text helpText = Text(help.transform, "msg", string.Empty, "pursuit_normal");
+            Text helpText = Text(help.transform, "msg", string.Empty, "pursuit_close");
             Set(help, "msg", helpText);
             Set(help, "locMsg", helpText.GetComponent<LocalizedText>());
             System.Type helpType = typeof(PursuitHelpMessagesUIWidget).GetNestedType("HelpMessages", System.Reflection.BindingFlags.NonPublic);
@@ -325,7 +325,7 @@ namespace AirFighter.Example
 
         private static List<SpecialMessage> Messages(Transform parent, string name, string text)
         {
-            return Enumerable.Range(0, 3).Select(i => Text(parent, name + i, text).gameObject.AddComponent<SpecialMessage>()).ToList();
+            return Enumerable.Range(0, 3).Select(i => Text(parent, name + i, text, active: false).gameObject.AddComponent<SpecialMessage>()).ToList();
         }
 
         private static T Widget<T>(Transform canvas, string name, params (string field, object value)[] values) where T : MonoBehaviour
