@@ -91,9 +91,15 @@ namespace AirFighter.Example
             return !Quit;
         }
 
+        // The first active object with a T that has that name, or that path ending ("panel/closeButton").
+        public static T Find<T>(string name) where T : Component
+        {
+            return ActiveObjects().Where(go => Matches(go, name)).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
+
         private void With<T>(string name, Func<T, bool> usable, Action<T> act) where T : Component
         {
-            T target = ActiveObjects().Where(go => Matches(go, name)).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+            T target = Find<T>(name);
             if (target == null)
             {
                 output.WriteLine("No active " + typeof(T).Name + " named " + name);

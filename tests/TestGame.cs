@@ -64,7 +64,29 @@ namespace AirFighter.Tests
 
         public static T Find<T>(string name) where T : Component
         {
-            return ExampleGame.ActiveObjects().Where(g => g.name == name).Select(g => g.GetComponent<T>()).First(c => c != null);
+            return ExampleGame.Find<T>(name);
+        }
+
+        public static string Text(string name)
+        {
+            return ExampleGame.Find<UnityEngine.UI.Text>(name)?.text;
+        }
+
+        public static bool Active(string name)
+        {
+            return ExampleGame.Find<Transform>(name) != null;
+        }
+
+        public void Wait(float seconds)
+        {
+            Game.Wait(seconds);
+        }
+
+        // From the Hangar's main menu into a game of that mode, up to the end of the countdown.
+        public void Play(string modeButton)
+        {
+            Run("click playButton", "click startGameButton", "click " + modeButton);
+            Wait(4.5f);
         }
 
         public bool Logged(string message)
