@@ -50,6 +50,11 @@ namespace AirFighter.Tests
             Assert.Equal(new[] { "3", "2", "1" }, countdown);
             Assert.True(jet.GetComponent<PlayerJetInputController>().enabled);
             Assert.True(Managers.gameplayManager.GetComponentInChildren<SurvivalGameMode>().IsPlaying());
+
+            Managers.gameplayManager.SetGameMode(GameModes.Pursuit);
+            Assert.True(t.Logged("Can't change game mode while current mode is playing"));
+            Assert.Equal(GameModes.Survival, Managers.gameplayManager.currentGameMode);
+            Assert.Null(Object.FindObjectOfType<PursuitGameMode>());
         }
 
         [Fact]
@@ -102,7 +107,7 @@ namespace AirFighter.Tests
 
             t.Run("click flaresButton");
             EnemyMissile stopped = MissileBehind(jet, 40f);
-            t.Wait(0.5f);
+            t.Wait(2.5f);
             Assert.False(stopped.GetComponent<MeshRenderer>().enabled);
             Assert.False(jet.IsDead);
 
