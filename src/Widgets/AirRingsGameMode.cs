@@ -64,28 +64,8 @@ public class AirRingsGameMode : AbstractComponentGameMode
     /// </summary>
     public override void ExitGame()
     {
-        if (isPlaying)
+        if (EndGame())
         {
-            if (isPaused)
-                PauseOnOff();
-
-            endTime = Time.time;
-
-            isPlaying = false;
-            isTimerRunning = false;
-            gameWasFinised = true;
-
-            AddRewardsToPlayer();
-
-            StopAllCoroutines();
-
-            if (GetPlayerJetInputController() != null)
-                GetPlayerJetInputController().enabled = false;
-            if (GetPlayerJetController() != null)
-            {
-                GetPlayerJetController().StopHorMove();
-                GetPlayerJetController().StopVertMove();
-            }
             OnGameExitEventCall();
         }
     }
@@ -95,31 +75,43 @@ public class AirRingsGameMode : AbstractComponentGameMode
     /// </summary>
     public override void GameOver()
     {
-        if (isPlaying)
+        if (EndGame())
         {
-            if (isPaused)
-                PauseOnOff();
-
-            endTime = Time.time;
-
-            isPlaying = false;
-            isTimerRunning = false;
-            gameWasFinised = true;
-
-            AddRewardsToPlayer();
-
-            StopAllCoroutines();
-
-            if (GetPlayerJetInputController() != null)
-                GetPlayerJetInputController().enabled = false;
-            if (GetPlayerJetController() != null)
-            {
-                GetPlayerJetController().StopHorMove();
-                GetPlayerJetController().StopVertMove();
-            }
-
             OnGameOverEventCall();
         }
+    }
+
+    /// <summary>
+    /// Stops the game, adds the rewards and stops the player's controls; false when not playing.
+    /// </summary>
+    private bool EndGame()
+    {
+        if (!isPlaying)
+        {
+            return false;
+        }
+
+        if (isPaused)
+            PauseOnOff();
+
+        endTime = Time.time;
+
+        isPlaying = false;
+        isTimerRunning = false;
+        gameWasFinised = true;
+
+        AddRewardsToPlayer();
+
+        StopAllCoroutines();
+
+        if (GetPlayerJetInputController() != null)
+            GetPlayerJetInputController().enabled = false;
+        if (GetPlayerJetController() != null)
+        {
+            GetPlayerJetController().StopHorMove();
+            GetPlayerJetController().StopVertMove();
+        }
+        return true;
     }
 
     public override JetConfigurator GetPlayerJetConfig()
