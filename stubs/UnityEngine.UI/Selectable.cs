@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.UI.Selectable, Button and Slider (plain replacement of the Unity engine's UI, see README).
 // Their events are runtime state, not serialized: every clone gets its own empty event.
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -29,15 +28,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnClick; }
             set { m_OnClick = value; }
-        }
-
-        // What the event system calls on a click: only an active, enabled and interactable button fires.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable)
-            {
-                m_OnClick.Invoke();
-            }
         }
     }
 

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public static bool isMobilePlatform => false;
 
-        public static bool isPlaying => true;
-
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");

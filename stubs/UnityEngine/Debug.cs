@@ -26,11 +26,6 @@ namespace UnityEngine
             Application.Log(message?.ToString() ?? "Null", string.Empty, LogType.Error);
         }
 
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);

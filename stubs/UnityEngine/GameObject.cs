@@ -246,11 +246,6 @@ namespace UnityEngine
             return Runtime.AllObjects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Runtime.AllObjects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             return Runtime.AllObjects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);

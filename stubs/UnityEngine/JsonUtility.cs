@@ -10,9 +10,5 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json);
         }
 
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj);
-        }
     }
 }

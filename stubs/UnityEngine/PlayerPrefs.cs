@@ -46,11 +46,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && (v is long || v is int) ? System.Convert.ToInt32(v) : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object v) && (v is double || v is float) ? System.Convert.ToSingle(v) : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -62,21 +57,9 @@ namespace UnityEngine
             Save();
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = (double)value;
-            Save();
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
             Save();
         }
 

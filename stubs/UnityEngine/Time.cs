@@ -10,8 +10,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
 
-        public static float unscaledTime { get; private set; }
-
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; private set; }
@@ -20,7 +18,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -30,7 +27,6 @@ namespace UnityEngine
             deltaTime = 0f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            unscaledTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

@@ -198,42 +198,11 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Vector3 worldPosition)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             return position + rotation * point;
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
-        {
-            return Quaternion.Inverse(rotation) * (point - position);
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-            {
-                if (t == other)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
     }
 
     public class RectTransform : Transform

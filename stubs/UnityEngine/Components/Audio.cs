@@ -17,19 +17,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Mute;
-        [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_PlayOnAwake = true;
-        private bool playing;
-
-        public AudioClip clip
-        {
-            get { return m_Clip; }
-            set { m_Clip = value; }
-        }
 
         public float volume
         {
@@ -49,21 +39,7 @@ namespace UnityEngine
             set { m_Mute = value; }
         }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
-
-        public bool playOnAwake
-        {
-            get { return m_PlayOnAwake; }
-            set { m_PlayOnAwake = value; }
-        }
-
-        public bool isPlaying => playing && isActiveAndEnabled;
-
-        // The clip most recently started by PlayOneShot or Play (for the host to see).
+        // No audio device here: the clip most recently played, for the host to see.
         public AudioClip lastPlayedClip { get; private set; }
 
         public void PlayOneShot(AudioClip clip)
@@ -71,36 +47,15 @@ namespace UnityEngine
             if (clip == null)
             {
                 Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-                return;
             }
-            if (CanPlay())
+            else if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("Can not play a disabled audio source");
+            }
+            else
             {
                 lastPlayedClip = clip;
             }
-        }
-
-        public void Play()
-        {
-            if (m_Clip != null && CanPlay())
-            {
-                playing = true;
-                lastPlayedClip = m_Clip;
-            }
-        }
-
-        public void Stop()
-        {
-            playing = false;
-        }
-
-        private bool CanPlay()
-        {
-            if (isActiveAndEnabled)
-            {
-                return true;
-            }
-            Debug.LogWarning("Can not play a disabled audio source");
-            return false;
         }
     }
 }
