@@ -151,14 +151,9 @@ namespace UnityEngine
             }
             if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false))
             {
-                object copy = type.IsValueType ? value : Activator.CreateInstance(type, true) ?? value;
-                if (!type.IsValueType && copy == value)
-                {
-                    return value;
-                }
-                object boxed = type.IsValueType ? RuntimeCopy(value) : copy;
-                CopyFields(value, boxed, map);
-                return boxed;
+                object copy = type.IsValueType ? RuntimeCopy(value) : Activator.CreateInstance(type, true);
+                CopyFields(value, copy, map);
+                return copy;
             }
             return null;
         }
