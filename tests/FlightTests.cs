@@ -53,6 +53,10 @@ namespace AirFighter.Tests
             t.Run("click menuButton", "click joystickButton", "click closeButton");
             Assert.False(TestGame.Active("calibrateButton"));
             Assert.True(TestGame.Active("joystickWidget"));
+            x = jet.transform.position.x;
+            t.Run("axis Horizontal 1");
+            t.Wait(1f);
+            Assert.True(jet.transform.position.x > x + 5f);
         }
 
         [Fact]

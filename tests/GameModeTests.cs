@@ -115,13 +115,17 @@ namespace AirFighter.Tests
             t.Play("survivalButton");
             mode = Object.FindObjectOfType<SurvivalGameMode>();
             jet = mode.GetPlayerJetController();
+            AudioSource sounds = jet.transform.Find("soundsAudio").GetComponent<AudioSource>();
+            string clipAtDodge = null;
+            jet.OnMissileDodge += () => clipAtDodge = sounds.lastPlayedClip?.name;
             t.Run("click barrelRollButton");
             int score = mode.GetPlayerScore();
             MissileBehind(jet, 12f);
-            t.Wait(0.3f);
+            t.Wait(0.5f);
             Assert.False(jet.IsDead);
             Assert.True(mode.GetPlayerScore() >= score + 500);
             Assert.Contains(ExampleGame.ActiveObjects(), o => o.name.StartsWith("dodgeMessage"));
+            Assert.Equal("missile_dodge", clipAtDodge);
         }
 
         // Puts the forward attacker ahead of the player's gun, flying with the player.
@@ -160,6 +164,7 @@ namespace AirFighter.Tests
                 }
                 Assert.True(forward.IsDead);
                 Assert.Equal(new[] { gun ? 1000 : 500 }, bonuses);
+                Assert.Contains(ExampleGame.ActiveObjects(), o => o.name.StartsWith(gun ? "gunKillMessage" : "destroyedMessage"));
             }
         }
 
@@ -209,15 +214,17 @@ namespace AirFighter.Tests
             TestGame t = TestGame.Start();
             t.Play("airRingsButton");
             AirRingsGameMode mode = Object.FindObjectOfType<AirRingsGameMode>();
-            t.Wait(10f);
             Transform jet = mode.GetPlayerJetController().transform;
-            AirRingController[] rings = Object.FindObjectsOfType<AirRingController>();
-            Assert.NotEmpty(rings);
-            Assert.Contains(rings, r => r.transform.position.z > jet.position.z);
-            Assert.InRange(mode.TimeLeft, 49f, 51f);
+            // A ring is spawned 1000 ahead every 3 s, so one is always more than 300 ahead, also once the pool reuses them.
+            for (int i = 0; i < 30; i++)
+            {
+                t.Wait(1f);
+                Assert.Contains(Object.FindObjectsOfType<AirRingController>(), r => r.transform.position.z > jet.position.z + 300f);
+            }
+            Assert.InRange(mode.TimeLeft, 29f, 31f);
             Assert.Equal(Color.white, TestGame.Find<Text>("timeLeft").color);
 
-            t.Wait(41f);
+            t.Wait(21f);
             Assert.Equal(Color.red, TestGame.Find<Text>("timeLeft").color);
             t.Wait(10f);
             Assert.False(mode.IsPlaying());

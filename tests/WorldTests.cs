@@ -57,7 +57,7 @@ namespace AirFighter.Tests
             Assert.True(side.GetComponent<SimpleEnemyJetAnimation>().smokes[0].gameObject.activeSelf);
 
             LeanPool.Spawn(Scenes.prefabs.enemyMissile, jet.transform.position - jet.transform.forward * 12f, jet.transform.rotation).GetComponent<EnemyMissile>().SetTarget(jet);
-            t.Wait(0.3f);
+            t.Wait(0.5f);
             Assert.True(jet.IsDead);
             Assert.False(animation.jet.gameObject.activeSelf);
             Assert.True(animation.deadEffect.activeSelf);

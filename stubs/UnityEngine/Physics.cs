@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Physics, colliders and Rigidbody (plain replacement of the Unity engine, see README).
 // Each frame: gravity moves non-kinematic rigidbodies, then every two enabled colliders of active objects
 // that start to overlap (checked along their motion since the last frame) get OnTriggerEnter, sent to the
-// collider's object and to the object of its Rigidbody, like the engine does.
+// collider's object and to the object of its Rigidbody, like the engine does. A collider that becomes active
+// or enabled starts where it then is.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,10 +70,15 @@ namespace UnityEngine
             }
         }
 
+        // A collider just switched on or placed has no last position: the pair is tested where both now are.
         private static bool Overlap(Collider a, Collider b)
         {
-            Vector3 moveA = a.Center - (a.lastCenter ?? a.Center);
-            Vector3 moveB = b.Center - (b.lastCenter ?? b.Center);
+            if (a.lastCenter == null || b.lastCenter == null)
+            {
+                return Distance(a, Vector3.zero, b, Vector3.zero) <= 0f;
+            }
+            Vector3 moveA = a.Center - a.lastCenter.Value;
+            Vector3 moveB = b.Center - b.lastCenter.Value;
             float step = Mathf.Max(0.5f, Mathf.Min(a.Thickness, b.Thickness));
             int samples = Mathf.Clamp(Mathf.CeilToInt(Mathf.Max(moveA.magnitude, moveB.magnitude) / step), 1, 32);
             for (int s = samples; s >= 1; s--)

@@ -86,6 +86,10 @@ namespace UnityEngine
 
         internal static void Activate(GameObject go)
         {
+            foreach (Collider c in go.components.OfType<Collider>())
+            {
+                c.lastCenter = null;
+            }
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
             {
                 if (!go.activeInHierarchy)

@@ -30,7 +30,7 @@ public class PlayerJetInputController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (controlType == JetControlType.Gamepad)
+        if (controlType == JetControlType.Gamepad || controlType == JetControlType.Joystick)
         {
             if (Managers.inputManager.HorizontalAxis < -0.01f)
             {

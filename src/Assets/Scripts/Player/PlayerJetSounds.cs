@@ -44,6 +44,7 @@ public class PlayerJetSounds : MonoBehaviour
         jetController.OnMissileLaunch += OnMissileLaunch;
         jetController.OnStartAerobatic += OnStartAerobatic;
         jetController.OnStartFlares += OnStartFlares;
+        jetController.OnMissileDodge += OnMissileDodge;
 
         jetAudio.mute = false;
     }

@@ -3,5 +3,5 @@ public enum GameModeSpecialEvents
     misilleDodge,
     enemyDestroyed,
     enemyDestroyedWithMachineGun,
-    enemiesRouted
+    enemiesRouted = enemyDestroyedWithMachineGun
 }
