@@ -297,9 +297,7 @@ namespace AirFighter.Example
             MenuButtonUIWidget menu = Widget<MenuButtonUIWidget>(c, "menuWidget");
             Set(menu, "settingsScreen", SettingsScreen(c));
             Widget<ExitGameButtonUIWidget>(c, "exitWidget");
-            Slider slider = Go("sliderDrossel", c, ui: true).AddComponent<Slider>();
-            slider.value = 0.5f;
-            Widget<DrosselUIWidget>(c, "drosselWidget", ("sliderDrossel", slider));
+            Widget<DrosselUIWidget>(c, "drosselWidget").transform.Find("sliderDrossel").GetComponent<Slider>().value = 0.5f;
             Widget<CalibrationUIWidget>(c, "calibrationWidget");
             Widget<JoystickUIWidget>(c, "joystickWidget");
             Widget<SimpleUIWidget>(c, "crosshairWidget");

@@ -92,7 +92,7 @@ namespace AirFighter.Example
             MainMenuPanel menu = Go("mainMenuPanel", u, ui: true).AddComponent<MainMenuPanel>();
             foreach (string button in new[] { "rateAppButton", "leaderBoardButton", "vkShareButton", "twitterShareButton", "facebookShareButton", "playButton", "settingsButton", "exitButton" })
             {
-                Set(menu, button, Button(menu.transform, button, button.Replace("Button", string.Empty).Replace("leaderBoard", "leaderboard").Replace("rateApp", "rate")));
+                Set(menu, button, Button(menu.transform, button, button.Contains("Share") ? null : button.Replace("Button", string.Empty).Replace("leaderBoard", "leaderboard").Replace("rateApp", "rate")));
             }
             Set(menu, "settingsScreen", Prefabs.SettingsScreen(u));
             ui.mainMenuPanel = menu;
