@@ -13,7 +13,5 @@ namespace UnityEngine
         }
 
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(normal, point) + distance;
-
-        public bool GetSide(Vector3 point) => Vector3.Dot(normal, point) + distance > 0f;
     }
 }
