@@ -23,16 +23,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(System.Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObject.GetComponentInChildren<T>();
@@ -56,21 +46,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            gameObject.SendMessage(methodName, value, options);
         }
     }
 

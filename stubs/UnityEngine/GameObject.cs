@@ -12,10 +12,6 @@ namespace UnityEngine
         internal int sceneHandle;
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -43,8 +39,6 @@ namespace UnityEngine
         public bool activeSelf => active;
 
         public bool activeInHierarchy => !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
-        public SceneManagement.Scene scene => new SceneManagement.Scene(sceneHandle);
 
         public GameObject gameObject => this;
 
@@ -207,19 +201,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -52,14 +52,6 @@ namespace UnityEngine
             routine?.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.root == routine).ToList())
-            {
-                c.Stop();
-            }
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName).ToList())
@@ -92,10 +84,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -115,7 +103,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly string methodName;
         internal bool finished;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -126,7 +113,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            root = routine;
             this.methodName = methodName;
             stack.Push(routine);
         }

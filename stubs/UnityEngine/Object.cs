@@ -84,11 +84,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, null, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, position, rotation);
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
