@@ -184,11 +184,6 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return Cast(origin, 0f, direction, maxDistance).Length > 0;
-        }
-
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
         {
             return Cast(origin, radius, direction, maxDistance);
@@ -231,10 +226,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
 
         public float distance { get; internal set; }
-
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct Bounds
@@ -255,7 +246,6 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private bool m_IsTrigger;
         internal Vector3? lastCenter;
 
         public bool enabled
@@ -266,12 +256,6 @@ namespace UnityEngine
                 m_Enabled = value;
                 lastCenter = null;
             }
-        }
-
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
         }
 
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
