@@ -1,12 +1,10 @@
 // Stand-in for UnityEngine.Screen, QualitySettings, GUI and GUILayout (plain replacement of the Unity engine, see README).
-// There is no display: the sizes are settable by the host and immediate-mode GUI draws nothing.
+// There is no display: the width is settable by the host and immediate-mode GUI draws nothing.
 namespace UnityEngine
 {
     public static class Screen
     {
         public static int width { get; set; } = 1280;
-
-        public static int height { get; set; } = 720;
     }
 
     public static class QualitySettings

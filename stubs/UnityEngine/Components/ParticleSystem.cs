@@ -13,12 +13,6 @@ namespace UnityEngine
                 m_Constant = constant;
             }
 
-            public float constant
-            {
-                get { return m_Constant; }
-                set { m_Constant = value; }
-            }
-
             public static implicit operator MinMaxCurve(float constant)
             {
                 return new MinMaxCurve(constant);
@@ -79,8 +73,6 @@ namespace UnityEngine
             get { return m_StartSize; }
             set { m_StartSize = value; }
         }
-
-        public bool isPlaying => playing && gameObject.activeInHierarchy;
 
         public void Play()
         {

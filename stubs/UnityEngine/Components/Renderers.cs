@@ -7,42 +7,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private Material m_Material;
-        private bool instanced;
 
         public bool enabled
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set
-            {
-                m_Material = value;
-                instanced = false;
-            }
-        }
-
-        // As in the engine, the first access gives this renderer its own copy of the shared material.
-        public Material material
-        {
-            get
-            {
-                if (!instanced && m_Material != null)
-                {
-                    m_Material = Instantiate(m_Material);
-                    instanced = true;
-                }
-                return m_Material;
-            }
-            set
-            {
-                m_Material = value;
-                instanced = true;
-            }
         }
     }
 
@@ -101,13 +70,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
-        }
-
-        internal override Object CloneAsset()
-        {
-            Material copy = (Material)base.CloneAsset();
-            copy.colors = new Dictionary<string, Color>(colors);
-            return copy;
         }
     }
 }
