@@ -19,11 +19,6 @@ namespace UnityEngine.Events
             calls.Add(call ?? throw new ArgumentNullException(nameof(call)));
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.RemoveAll(c => c == call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -49,11 +44,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             calls.Add(call ?? throw new ArgumentNullException(nameof(call)));
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.RemoveAll(c => c == call);
         }
 
         public void RemoveAllListeners()

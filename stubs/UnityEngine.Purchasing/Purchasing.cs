@@ -1,7 +1,6 @@
 // Stand-in for Unity IAP, UnityEngine.Purchasing (the billing service; plain stand-in, see README).
 // There is no store here: initialization always fails with PurchasingUnavailable, and nothing can be bought.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
@@ -126,8 +125,6 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        private readonly Dictionary<string, ProductDefinition> products = new Dictionary<string, ProductDefinition>();
-
         private ConfigurationBuilder()
         {
         }
@@ -143,7 +140,6 @@ namespace UnityEngine.Purchasing
             {
                 throw new ArgumentException("A product needs an id.", nameof(id));
             }
-            products[id] = new ProductDefinition(id, type);
             return this;
         }
     }

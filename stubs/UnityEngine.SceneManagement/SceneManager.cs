@@ -24,13 +24,6 @@ namespace UnityEngine.SceneManagement
         internal int handle { get; }
 
         public string name => SceneManager.NameOf(handle);
-
-        public bool isLoaded => SceneManager.NameOf(handle) != null;
-
-        public bool IsValid()
-        {
-            return isLoaded;
-        }
     }
 
     public static class SceneManager
@@ -56,11 +49,6 @@ namespace UnityEngine.SceneManagement
         internal static string NameOf(int handle)
         {
             return handle == Runtime.DontDestroyScene ? "DontDestroyOnLoad" : loaded.TryGetValue(handle, out string n) ? n : null;
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)

@@ -129,13 +129,6 @@ namespace UnityEngine
                     return map.TryGetValue(o, out Object mapped) ? mapped : o;
                 case string _:
                     return value;
-                case Array array:
-                    Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        copy.SetValue(CloneValue(array.GetValue(i), map), i);
-                    }
-                    return copy;
                 case IList list when value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
                     IList newList = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list)

@@ -249,7 +249,6 @@ namespace UnityEngine
             {
                 if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
                 {
-                    Invoke(mb, "LateUpdate", null);
                     Invoke(mb, "OnGUI", null);
                 }
             }

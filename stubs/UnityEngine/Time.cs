@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static float time { get; private set; }
 
         public static float timeScale { get; set; } = 1f;
@@ -17,7 +15,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -25,7 +22,6 @@ namespace UnityEngine
         internal static void ResetTime()
         {
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             time = 0f;
             timeScale = 1f;
             frameCount = 0;
