@@ -29,8 +29,6 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter,
-        PointerExit,
         PointerDown,
         PointerUp,
         PointerClick

@@ -31,10 +31,7 @@ namespace UnityEngine.UI
     {
         public enum FillMethod
         {
-            Horizontal,
             Vertical,
-            Radial90,
-            Radial180,
             Radial360
         }
 

@@ -34,20 +34,14 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
-        Android,
-        LinuxPlayer,
-        LinuxEditor
+        LinuxPlayer
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
