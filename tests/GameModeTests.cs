@@ -32,7 +32,7 @@ namespace AirFighter.Tests
             Assert.Equal(Scenes.GameEnvironment, SceneManager.GetActiveScene().name);
             PlayerJetController jet = Object.FindObjectOfType<PlayerJetController>();
             Assert.Equal(new Vector3(0f, 100f, 0f), jet.anchorPoint.position);
-            Assert.Equal("Player", jet.tag);
+            Assert.Equal("Player", jet.gameObject.tag);
             Assert.Equal(jet.CamPosition, Object.FindObjectOfType<Camera>().transform.parent);
             Assert.NotNull(Object.FindObjectOfType<SimpleGameUIController>());
             Assert.False(jet.GetComponent<PlayerJetInputController>().enabled);

@@ -14,7 +14,7 @@ namespace AirFighter.Tests
             GameObject prefabs = new GameObject("prefabs");
             prefabs.SetActive(false);
             GameObject prefab = new GameObject("testAwake");
-            prefab.transform.SetParent(prefabs.transform);
+            prefab.transform.SetParent(prefabs.transform, true);
             prefab.AddComponent<TestAwake>();
             GameObject go = new GameObject("tests");
             go.AddComponent<TestInstance>().testAwake = prefab;
@@ -36,7 +36,7 @@ namespace AirFighter.Tests
             Assert.Contains("Test start", t.Log);
             Assert.Equal(4, t.Log.FindAll(l => l.StartsWith("Application.OpenURL")).Count);
             Assert.True(go.transform.position.z > 0f);
-            Assert.Equal(61f, rotating.transform.eulerAngles.y, 0);
+            Assert.Equal(61f, rotating.transform.rotation.eulerAngles.y, 0);
             Assert.Equal("drill2", go.GetComponent<AudioSource>().lastPlayedClip.name);
         }
     }

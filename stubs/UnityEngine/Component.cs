@@ -7,12 +7,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return gameObject.CompareTag(tag);

@@ -53,12 +53,6 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -68,11 +62,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
 
         public Vector3 up => rotation * Vector3.up;
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
