@@ -32,10 +32,6 @@ namespace UnityEngine.Purchasing
             this.type = type;
         }
 
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
-        }
-
         public string id { get; }
 
         public string storeSpecificId { get; }
