@@ -1,40 +1,26 @@
 // Stand-in for Unity IAP, UnityEngine.Purchasing (the billing service; plain stand-in, see README).
 // There is no store here: initialization always fails with PurchasingUnavailable, and nothing can be bought.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        PurchasingUnavailable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
     }
 
     public class ProductDefinition
@@ -44,10 +30,6 @@ namespace UnityEngine.Purchasing
             this.id = id;
             this.storeSpecificId = storeSpecificId;
             this.type = type;
-        }
-
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
         }
 
         public string id { get; }
@@ -126,8 +108,6 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        private readonly Dictionary<string, ProductDefinition> products = new Dictionary<string, ProductDefinition>();
-
         private ConfigurationBuilder()
         {
         }
@@ -143,7 +123,6 @@ namespace UnityEngine.Purchasing
             {
                 throw new ArgumentException("A product needs an id.", nameof(id));
             }
-            products[id] = new ProductDefinition(id, type);
             return this;
         }
     }

@@ -10,8 +10,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -24,13 +23,6 @@ namespace UnityEngine.SceneManagement
         internal int handle { get; }
 
         public string name => SceneManager.NameOf(handle);
-
-        public bool isLoaded => SceneManager.NameOf(handle) != null;
-
-        public bool IsValid()
-        {
-            return isLoaded;
-        }
     }
 
     public static class SceneManager
@@ -56,11 +48,6 @@ namespace UnityEngine.SceneManagement
         internal static string NameOf(int handle)
         {
             return handle == Runtime.DontDestroyScene ? "DontDestroyOnLoad" : loaded.TryGetValue(handle, out string n) ? n : null;
-        }
-
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)

@@ -18,12 +18,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
     }
 
     public enum Space
@@ -40,20 +34,14 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
-        Android,
-        LinuxPlayer,
-        LinuxEditor
+        LinuxPlayer
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception

@@ -7,12 +7,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return gameObject.CompareTag(tag);
@@ -21,16 +15,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(System.Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -56,21 +40,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            gameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            gameObject.SendMessage(methodName, value, options);
         }
     }
 

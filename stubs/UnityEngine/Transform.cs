@@ -53,18 +53,6 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -74,11 +62,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
 
         public Vector3 up => rotation * Vector3.up;
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -143,11 +126,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
         }
 
         public void Rotate(Vector3 eulers)
