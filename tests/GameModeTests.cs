@@ -168,6 +168,50 @@ namespace AirFighter.Tests
             }
         }
 
+        // An enemy turned and banked steers in its own frame, a homing missile flies where it faces, and an enemy
+        // that lost control comes back from the pool whole, after a missile hit or the destroyer.
+        [Fact]
+        public void EnemiesSteerInTheirOwnFrameMissilesHomeAndRespawnsComeBackWhole()
+        {
+            TestGame t = TestGame.Start();
+            t.Play("survivalButton");
+            Transform anchor = new GameObject("turnedAnchor").transform;
+            anchor.position = new Vector3(0f, 300f, 0f);
+            anchor.rotation = Quaternion.Euler(0f, 90f, 90f);
+            EnemyJetController enemy = LeanPool.Spawn(Scenes.prefabs.targetPlane, anchor.position, anchor.rotation);
+            enemy.anchorPoint = anchor;
+            enemy.horizontalMobilitySpeed = enemy.verticalMobilitySpeed = 20f;
+            enemy.currentHorizontalTargetPosition = enemy.currentVerticalTargetPosition = 0.75f;
+            t.Wait(1f);
+            Assert.Equal(0, enemy.GetHorMoveDirection());
+            Assert.Equal(0, enemy.GetVertMoveDirection());
+
+            enemy.Health = 0f;
+            PlayerMissile missile = LeanPool.Spawn(Scenes.prefabs.playerMissile, enemy.transform.position - new Vector3(20f, 0f, 80f), Quaternion.identity).GetComponent<PlayerMissile>();
+            Assert.True(missile.GetComponent<MeshRenderer>().enabled);
+            missile.SetTarget(enemy, 100f, 50f, 300f);
+            t.Wait(0.2f);
+            Vector3 from = missile.transform.position, forward = missile.transform.forward;
+            t.Wait(1f / 30f);
+            Assert.InRange(Vector3.Dot((missile.transform.position - from).normalized, forward), 0.9998f, 1.0001f);
+            t.Wait(1.5f);
+            Assert.True(enemy.IsDead);
+            t.Wait(5f);
+            Assert.Same(enemy, LeanPool.Spawn(Scenes.prefabs.targetPlane, anchor.position, anchor.rotation));
+            Assert.False(enemy.LoosedControl);
+            enemy.currentHorizontalTargetPosition = 0.25f;
+            t.Wait(1f);
+            Assert.Equal(0, enemy.GetHorMoveDirection());
+
+            enemy.Health = 0f;
+            enemy.transform.position = GameObject.Find("destroyer").transform.position;
+            t.Wait(0.1f);
+            Assert.Same(enemy, LeanPool.Spawn(Scenes.prefabs.targetPlane, anchor.position, anchor.rotation));
+            t.Wait(1f);
+            Assert.True(enemy.GetComponent<Rigidbody>().isKinematic);
+            Assert.InRange(enemy.transform.position.y, 290f, 310f);
+        }
+
         [Fact]
         public void PursuitScoresByDistanceBandsAndHelpsTheFlyer()
         {

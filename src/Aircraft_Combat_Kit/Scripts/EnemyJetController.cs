@@ -250,22 +250,22 @@ public class EnemyJetController : MonoBehaviour
 		{
 			if (horizontalMobilitySpeed * Time.deltaTime < Mathf.Abs(target - distance))
 			{
-				transform.Translate(transform.right * horizontalMobilitySpeed * Time.deltaTime);
+				transform.Translate(transform.right * horizontalMobilitySpeed * Time.deltaTime, Space.World);
 			}
 			else
 			{
-				transform.Translate(transform.right * Mathf.Abs(target - distance));
+				transform.Translate(transform.right * Mathf.Abs(target - distance), Space.World);
 			}
 		}
 		else if (distance > target)
 		{
 			if (horizontalMobilitySpeed * Time.deltaTime < Mathf.Abs(target - distance))
 			{
-				transform.Translate(-transform.right * horizontalMobilitySpeed * Time.deltaTime);
+				transform.Translate(-transform.right * horizontalMobilitySpeed * Time.deltaTime, Space.World);
 			}
 			else
 			{
-				transform.Translate(-transform.right * Mathf.Abs(target - distance));
+				transform.Translate(-transform.right * Mathf.Abs(target - distance), Space.World);
 			}
 		}
 
@@ -296,22 +296,22 @@ public class EnemyJetController : MonoBehaviour
 		{
 			if (verticalMobilitySpeed * Time.deltaTime < Mathf.Abs(target - distance))
 			{
-				transform.Translate(transform.up * verticalMobilitySpeed * Time.deltaTime);
+				transform.Translate(transform.up * verticalMobilitySpeed * Time.deltaTime, Space.World);
 			}
 			else
 			{
-				transform.Translate(transform.up * Mathf.Abs(target - distance));
+				transform.Translate(transform.up * Mathf.Abs(target - distance), Space.World);
 			}
 		}
 		else if (distance > target)
 		{
 			if (verticalMobilitySpeed * Time.deltaTime < Mathf.Abs(target - distance))
 			{
-				transform.Translate(-transform.up * verticalMobilitySpeed * Time.deltaTime);
+				transform.Translate(-transform.up * verticalMobilitySpeed * Time.deltaTime, Space.World);
 			}
 			else
 			{
-				transform.Translate(-transform.up * Mathf.Abs(target - distance));
+				transform.Translate(-transform.up * Mathf.Abs(target - distance), Space.World);
 			}
 		}
 
@@ -433,6 +433,10 @@ public class EnemyJetController : MonoBehaviour
 	void OnSpawn()
 	{
 		loseControl = false;
+		forwardOnly = false;
+		LoosedControl = false;
+		GetComponent<Rigidbody>().isKinematic = true;
+		GetComponent<Rigidbody>().useGravity = false;
 		health = 100;
 		OnEnemyDespawn = () => { };
 		OnEnemyDead = () => { };

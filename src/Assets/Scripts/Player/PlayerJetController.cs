@@ -160,7 +160,7 @@ public class PlayerJetController : MonoBehaviour
             }
         }
 
-        transform.Translate(transform.forward * curSpeed * Time.deltaTime);
+        transform.Translate(transform.forward * curSpeed * Time.deltaTime, Space.World);
     }
 
     private void HorizontalFlight()
@@ -174,22 +174,22 @@ public class PlayerJetController : MonoBehaviour
         {
             if (_currentHorizontalMobilitySpeed * Time.deltaTime < Mathf.Abs(targetDeviation - dist))
             {
-                transform.Translate(transform.right * _currentHorizontalMobilitySpeed * Time.deltaTime);
+                transform.Translate(transform.right * _currentHorizontalMobilitySpeed * Time.deltaTime, Space.World);
             }
             else
             {
-                transform.Translate(transform.right * Mathf.Abs(targetDeviation - dist));
+                transform.Translate(transform.right * Mathf.Abs(targetDeviation - dist), Space.World);
             }
         }
         else if (dist > targetDeviation)
         {
             if (_currentHorizontalMobilitySpeed * Time.deltaTime < Mathf.Abs(targetDeviation - dist))
             {
-                transform.Translate(-transform.right * _currentHorizontalMobilitySpeed * Time.deltaTime);
+                transform.Translate(-transform.right * _currentHorizontalMobilitySpeed * Time.deltaTime, Space.World);
             }
             else
             {
-                transform.Translate(-transform.right * Mathf.Abs(targetDeviation - dist));
+                transform.Translate(-transform.right * Mathf.Abs(targetDeviation - dist), Space.World);
             }
         }
 
@@ -215,22 +215,22 @@ public class PlayerJetController : MonoBehaviour
         {
             if (_currentVerticalMobilitySpeed * Time.deltaTime < Mathf.Abs(targetDeviation - dist))
             {
-                transform.Translate(transform.up * _currentVerticalMobilitySpeed * Time.deltaTime);
+                transform.Translate(transform.up * _currentVerticalMobilitySpeed * Time.deltaTime, Space.World);
             }
             else
             {
-                transform.Translate(transform.up * Mathf.Abs(targetDeviation - dist));
+                transform.Translate(transform.up * Mathf.Abs(targetDeviation - dist), Space.World);
             }
         }
         else if (dist > targetDeviation)
         {
             if (_currentVerticalMobilitySpeed * Time.deltaTime < Mathf.Abs(targetDeviation - dist))
             {
-                transform.Translate(-transform.up * _currentVerticalMobilitySpeed * Time.deltaTime);
+                transform.Translate(-transform.up * _currentVerticalMobilitySpeed * Time.deltaTime, Space.World);
             }
             else
             {
-                transform.Translate(-transform.up * Mathf.Abs(targetDeviation - dist));
+                transform.Translate(-transform.up * Mathf.Abs(targetDeviation - dist), Space.World);
             }
         }
         dist = plane.GetDistanceToPoint(transform.position);

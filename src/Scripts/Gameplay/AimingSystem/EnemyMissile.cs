@@ -64,7 +64,7 @@ public class EnemyMissile : MonoBehaviour
                 }
             }
 
-            transform.Translate(transform.forward * currentSpeed * Time.deltaTime);
+            transform.Translate(transform.forward * currentSpeed * Time.deltaTime, Space.World);
 
             if(loseControl != true) {
                 if(isPursuing && target.curAerobatic == null) {

@@ -76,7 +76,7 @@ public class PlayerMissile : MonoBehaviour {
                     currentSpeed = maxSpeed;
                 }
             }
-            transform.Translate(transform.forward * currentSpeed * Time.deltaTime);
+            transform.Translate(transform.forward * currentSpeed * Time.deltaTime, Space.World);
             // Поворачиваемся к цели
             Vector3 dir = target.gameObject.transform.position - transform.position;
             Vector3 newForward = Vector3.RotateTowards(transform.forward, dir, rotateSpeed * Time.deltaTime, 0f);
@@ -141,7 +141,7 @@ public class PlayerMissile : MonoBehaviour {
     /// </summary>
     private void OnSpawn() {
         GetComponent<CapsuleCollider>().enabled = true;
-        GetComponent<MeshRenderer>().enabled = false;
+        GetComponent<MeshRenderer>().enabled = true;
         if (explosion != null) {
             explosion.SetActive(false);
         }

@@ -202,7 +202,7 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
     private void UpdateTrails() {
         float dif = jetController.currentSpeed - jetController.minSpeed;
         if (dif > 0f) {
-            float newAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, jetController.currentSpeed / (jetController.maxSpeed - jetController.minSpeed));
+            float newAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, dif / (jetController.maxSpeed - jetController.minSpeed));
             Color temp = trailMaterial.GetColor("_Color");
             temp.a = newAlpha;
             trailMaterial.SetColor("_Color", temp);
@@ -280,7 +280,7 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
                 stopRollTangage = true;
             }
             jet.RotateAround(jet.transform.position, (inverse ? 1 : -1) * transform.right, angleSpeed * Time.deltaTime);
-            jet.Translate((inverse ? 1 : -1) * jet.forward * jetController.currentSpeed * Time.deltaTime);
+            jet.Translate((inverse ? 1 : -1) * jet.forward * jetController.currentSpeed * Time.deltaTime, Space.World);
         }
     }
 }

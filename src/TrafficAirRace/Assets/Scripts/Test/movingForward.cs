@@ -12,6 +12,6 @@ public class MoveForward : MonoBehaviour
     void Update()
     {
         if (Input.GetKey(KeyCode.W))
-            transform.Translate(transform.forward * Time.deltaTime * 100);
+            transform.Translate(transform.forward * Time.deltaTime * 100, Space.World);
     }
 }
