@@ -126,6 +126,15 @@ namespace AirFighter.Tests
             Assert.True(mode.GetPlayerScore() >= score + 500);
             Assert.Contains(ExampleGame.ActiveObjects(), o => o.name.StartsWith("dodgeMessage"));
             Assert.Equal("missile_dodge", clipAtDodge);
+
+            t.Wait(3f);
+            t.Run("click barrelRollButton");
+            for (int i = 0; i < 4; i++)
+            {
+                MissileBehind(jet, 12f);
+            }
+            t.Wait(0.5f);
+            Assert.DoesNotContain(t.Log, l => l.Contains("Exception"));
         }
 
         // Puts the forward attacker ahead of the player's gun, flying with the player.

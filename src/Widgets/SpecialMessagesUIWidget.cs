@@ -66,6 +66,10 @@ public class SpecialMessagesUIWidget : MonoBehaviour, IGameModeUIWidget {
             list = textsDodge.Where(x => !(x.isAnimationPlaying)).ToList();
         }
 
+        if (list.Count == 0 || usedPositions.Count >= availablePositions.Count()) {
+            return;
+        }
+
         int pos = Random.Range(0, availablePositions.Count());
 
         while (usedPositions.Contains(pos)) {
