@@ -111,6 +111,7 @@ public class HangarUIController : MonoBehaviour
         playerCoins.UpdateCoins(Managers.playerManager.GetCoins());        
         UpdateJetInfo(hangar.selectedJet, hangar.currentJetConfig);
         UpdatePlayButton();
+        UpdateBuyButton();
         UpdateSwitchButtons();
        
         if (Managers.gameplayManager.GameWasFinished())
