@@ -63,6 +63,14 @@ public class BarrelRollButtonUIWidget : MonoBehaviour, IGameModeUIWidget
         cooldownCoroutine = null;
     }
 
+    private void OnEnable()
+    {
+        if (cooldownCoroutine != null)
+        {
+            cooldownCoroutine = StartCoroutine(CooldownCoroutine());
+        }
+    }
+
     private void Update()
     {
         if (isInitialized)

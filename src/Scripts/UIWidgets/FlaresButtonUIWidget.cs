@@ -62,6 +62,13 @@ public class FlaresButtonUIWidget : MonoBehaviour, IGameModeUIWidget
         flaresButton.interactable = true;
     }
 
+    private void OnEnable()
+    {
+        if (flaresButton != null && !flaresButton.interactable)
+        {
+            StartCoroutine(CooldownCoroutine());
+        }
+    }
 
     private void OnGameStarted()
     {

@@ -71,6 +71,14 @@ public class LoopButtonUIWidget : MonoBehaviour, IGameModeUIWidget
         cooldownCoroutine = null;
     }
 
+    private void OnEnable()
+    {
+        if (cooldownCoroutine != null)
+        {
+            cooldownCoroutine = StartCoroutine(CooldownCoroutine());
+        }
+    }
+
     void Update()
     {
         if (this.isInitialized)

@@ -63,6 +63,14 @@ public class MissileButtonUIWidget : MonoBehaviour, IGameModeUIWidget
         cooldownCoroutine = null;
     }
 
+    private void OnEnable()
+    {
+        if (cooldownCoroutine != null)
+        {
+            cooldownCoroutine = StartCoroutine(CooldownCoroutine());
+        }
+    }
+
     void Update()
     {
         if (this.isInitialized)
