@@ -190,6 +190,7 @@ namespace AirFighter.Tests
             Assert.True(mode.GetPlayerScore() >= 250);
             Assert.Contains(ExampleGame.ActiveObjects(), o => o.GetComponent<BonusText>() != null);
             Assert.Equal(Managers.localizationManager.GetLocalizedValue("pursuit_close"), TestGame.Text("msg"));
+            Assert.True(t.Logged("This widget can't been initialized without gameMode instance."));
         }
 
         [Fact]

@@ -23,7 +23,7 @@ public class MissileAlarmUIWidget : MonoBehaviour, IGameModeUIWidget
 
     public void Initialize(AbstractComponentGameMode gameMode)
     {
-        if (gameMode == null && gameMode.GetType() != typeof(SurvivalGameMode))
+        if (gameMode == null || gameMode.GetType() != typeof(SurvivalGameMode))
         {
             Debug.Log("This widget can't been initialized without gameMode instance.");
             gameObject.SetActive(false);
