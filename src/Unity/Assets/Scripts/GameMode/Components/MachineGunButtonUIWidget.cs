@@ -137,4 +137,17 @@ public class MachineGunButtonUIWidget : MonoBehaviour, IGameModeUIWidget
     {
         canFire = true;
     }
+
+    private void OnDestroy()
+    {
+        if (this.isInitialized && this.gameMode != null)
+        {
+            this.gameMode.OnGameStarted -= OnGameStarted;
+            this.gameMode.OnGameOver -= OnGameOver;
+            machineGun.Reloading -= OnReload;
+            machineGun.Shoot -= OnShoot;
+            m_jetController.OnStartAerobatic -= OnAerobatic;
+            m_jetController.OnEndAerobatic -= OnAerobaticEnd;
+        }
+    }
 }
