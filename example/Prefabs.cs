@@ -142,7 +142,7 @@ namespace AirFighter.Example
             light.AddComponent<WFX_LightFlicker>();
             GameObject sparks = Go("explosionSparks", explosion.transform);
             sparks.AddComponent<ParticleSystem>();
-            sparks.AddComponent<ParticleSystemRenderer>().mesh = new Mesh { name = "spark", vertices = new[] { Vector3.zero, Vector3.up, Vector3.right } };
+            sparks.GetComponent<ParticleSystemRenderer>().mesh = new Mesh { name = "spark", vertices = new[] { Vector3.zero, Vector3.up, Vector3.right } };
             sparks.AddComponent<WFX_ParticleMeshBillboard>();
             Set(missile, "explosion", explosion);
             Set(missile, "fire", Go("fire", t));

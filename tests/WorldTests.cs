@@ -89,6 +89,7 @@ namespace AirFighter.Tests
             Assert.Contains(true, states);
             Assert.Contains(false, states);
             ParticleSystemRenderer sparks = missile.explosion.GetComponentInChildren<ParticleSystemRenderer>();
+            Assert.Single(sparks.gameObject.GetComponents<ParticleSystemRenderer>());
             Assert.NotSame(Scenes.prefabs.enemyMissile.GetComponentInChildren<ParticleSystemRenderer>(true).mesh, sparks.mesh);
             Assert.Equal(3, sparks.mesh.vertices.Length);
 

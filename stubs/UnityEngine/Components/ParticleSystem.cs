@@ -2,6 +2,7 @@
 // No particles are simulated: the system keeps its settings and whether it is playing.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public struct MinMaxCurve
