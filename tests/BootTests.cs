@@ -19,6 +19,7 @@ namespace AirFighter.Tests
             Assert.Equal("Player manager is ready.", ready[0]);
             Assert.Equal("GameScenes manager is ready.", ready[1]);
             Assert.Equal("Localization manager is ready.", ready[5]);
+            Assert.Contains("Default data loaded, dictionary contains: 21 entries", t.Log);
             Assert.Contains("All managers is ready.", t.Log);
             Assert.True(t.Log.IndexOf("All managers is ready.") > t.Log.IndexOf(ready[11]));
             Assert.Equal("Hangar", SceneManager.GetActiveScene().name);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW (plain replacement of the Unity engine, see README).
-// Reads a local file path or a file:// URL; there is no network here.
+// Reads a file:// URL; as in the engine, a path without a URL scheme is an error. There is no network here.
 using System;
 using System.IO;
 
@@ -10,10 +10,15 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            string path = url.StartsWith("file://", StringComparison.Ordinal) ? url.Substring("file://".Length) : url;
+            if (!url.StartsWith("file://", StringComparison.Ordinal))
+            {
+                error = "malformed URL: " + url;
+                text = string.Empty;
+                return;
+            }
             try
             {
-                text = File.ReadAllText(path);
+                text = File.ReadAllText(url.Substring("file://".Length));
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
             {
