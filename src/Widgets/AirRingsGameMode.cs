@@ -194,6 +194,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
         if (!isPlaying)
         {
             isPlaying = true;
+            startTime = Time.time;
 
             StartCoroutine(StartGameCoroutine());
         }

@@ -261,6 +261,7 @@ public class PursuitGameMode : AbstractComponentGameMode
         if (!isPlaying)
         {
             isPlaying = true;
+            startTime = Time.time;
 
             StartCoroutine(StartGameCoroutine());
         }

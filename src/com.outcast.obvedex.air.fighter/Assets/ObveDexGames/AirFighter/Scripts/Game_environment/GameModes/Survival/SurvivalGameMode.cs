@@ -244,6 +244,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
         if (isPlaying == false)
         {
             isPlaying = true;
+            startTime = Time.time;
 
             StartCoroutine(StartGameCoroutine());
         }
