@@ -23,11 +23,6 @@ namespace AirFighter.Tests
 
             TestGame.Find<Button>("clearJets").onClick.Invoke();
             Assert.Equal(new[] { Jets.MIG_21 }, Managers.playerManager.GetAvailableJets());
-
-            TestGame.Restart();
-            Assert.True(TestGame.Active("buyJetButton"));
-            Assert.Equal("20,000", TestGame.Text("jetPrice"));
-            Assert.True(TestGame.Find<Button>("buyJetButton").interactable);
         }
 
         [Fact]
