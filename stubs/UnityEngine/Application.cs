@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
-        public static bool isEditor => false;
-
         public static bool isMobilePlatform => false;
 
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
