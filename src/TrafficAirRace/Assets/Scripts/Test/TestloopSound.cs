@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class TestloopSound : MonoBehaviour
 {
-    private AudioSource kek;
+    private AudioSource audioSource;
     public AudioClip hammer;
     public AudioClip drill1;
     public AudioClip drill2;
@@ -12,19 +12,19 @@ public class TestloopSound : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        kek = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         StartCoroutine(audioCoroutine());
     }
 
     private IEnumerator audioCoroutine() {
         while (true) {
-            kek.PlayOneShot(hammer);
-            kek.PlayOneShot(drill1);
+            audioSource.PlayOneShot(hammer);
+            audioSource.PlayOneShot(drill1);
             yield return new WaitForSeconds(0.4f);
-            kek.PlayOneShot(hammer);
+            audioSource.PlayOneShot(hammer);
             yield return new WaitForSeconds(0.4f);
-            kek.PlayOneShot(hammer);
-            kek.PlayOneShot(drill2);
+            audioSource.PlayOneShot(hammer);
+            audioSource.PlayOneShot(drill2);
             yield return new WaitForSeconds(3f);
         }
     }
