@@ -121,15 +121,15 @@ namespace AirFighter.Tests
             t.Wait(20f);
             Assert.Equal(mode.GetPlayerScore().ToString(), TestGame.Text("score"));
             Assert.Equal("750", TestGame.Text("speedValue"));
-            Assert.Equal(mode.GetDistanseKmh().ToString("0.00"), TestGame.Text("distance"));
+            Assert.Equal(mode.GetDistanseKm().ToString("0.00"), TestGame.Text("distance"));
             Assert.True(TestGame.Active("enemyBlip0"));
             Assert.False(TestGame.Active("enemyBlip7"));
 
             t.Run("click pauseButton");
             Assert.Equal(0f, Time.timeScale);
-            float distance = mode.GetDistanseKmh();
+            float distance = mode.GetDistanseKm();
             t.Wait(1f);
-            Assert.Equal(distance, mode.GetDistanseKmh());
+            Assert.Equal(distance, mode.GetDistanseKm());
             t.Run("click pauseButton");
             Assert.Equal(1f, Time.timeScale);
 

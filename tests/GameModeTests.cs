@@ -74,7 +74,7 @@ namespace AirFighter.Tests
             Assert.True(Object.FindObjectOfType<PlayerJetController>().IsDead);
             Assert.Equal(new[] { "backAttacker(Clone)", "enemyMissile(Clone)", "forwardAttacker(Clone)", "sideAttacker(Clone)" }, seen.OrderBy(s => s));
             int score = mode.GetPlayerScore();
-            Assert.True(score >= 200 * (int)mode.GetDistanseKmh());
+            Assert.True(score >= 200 * (int)mode.GetDistanseKm());
             WaitForHangar(t, 3);
             Assert.Equal(5000 + (int)(score * 0.4f), Managers.playerManager.GetCoins());
             Assert.Equal(score.ToString(), TestGame.Text("scoreText"));

@@ -254,7 +254,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
             return endTime - startTime;
     }
 
-    public override float GetDistanseKmh()
+    public override float GetDistanseKm()
     {
         Plane plane = new Plane(playerJet.transform.forward, startPosition);
         float distance = plane.GetDistanceToPoint(playerJet.transform.position);
@@ -327,7 +327,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
 
         while (isPlaying)
         {
-            int km = (int)GetDistanseKmh();
+            int km = (int)GetDistanseKm();
 
             score += (km - fixedKM) * scoreForKm;
 

@@ -327,7 +327,7 @@ public class PursuitGameMode : AbstractComponentGameMode
     /// <summary>
     /// Vrací urazenou vzdalenost od startu.
     /// </summary>
-    public override float GetDistanseKmh()
+    public override float GetDistanseKm()
     {
         Plane plane = new Plane(playerJet.transform.forward, startPosition);
         float distance = plane.GetDistanceToPoint(playerJet.transform.position);
@@ -430,7 +430,7 @@ public class PursuitGameMode : AbstractComponentGameMode
 
         while (isPlaying)
         {
-            int km = (int)GetDistanseKmh();
+            int km = (int)GetDistanseKm();
 
             score += (km - fixedKM) * scoreForKm;
 

@@ -32,7 +32,7 @@ public class DistanceUIWidget : MonoBehaviour, IGameModeUIWidget
     {
         if (isInitialized)
         {
-            distance.text = gameMode.GetDistanseKmh().ToString("0.00");
+            distance.text = gameMode.GetDistanseKm().ToString("0.00");
         }
     }
 

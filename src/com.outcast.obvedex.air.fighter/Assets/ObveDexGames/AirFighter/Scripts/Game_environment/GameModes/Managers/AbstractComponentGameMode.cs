@@ -72,7 +72,7 @@ public abstract class AbstractComponentGameMode : MonoBehaviour
 
     public abstract float GetInGameTime();
 
-    public abstract float GetDistanseKmh();
+    public abstract float GetDistanseKm();
 
     public abstract void PauseOnOff();
 

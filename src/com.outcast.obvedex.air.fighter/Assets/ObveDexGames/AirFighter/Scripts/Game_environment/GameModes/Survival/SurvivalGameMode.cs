@@ -301,7 +301,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
         }
     }
 
-    public override float GetDistanseKmh()
+    public override float GetDistanseKm()
     {
         return GetPlayerJetConfig().UnitToKm(GetDistanse());
     }
@@ -342,7 +342,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
 
         while (isPlaying)
         {
-            int dist = (int)GetDistanseKmh();
+            int dist = (int)GetDistanseKm();
 
             score += (dist - fixedKM) * scoreForKm;
 
