@@ -58,7 +58,7 @@ public class SettingsManager : AbstractComponentManager
 
             if (PlayerPrefs.HasKey(ENABLE_EFFECTS))
             {
-                enableEffects = PlayerPrefs.GetInt(ENABLE_EFFECTS) == 1 ? true : false;
+                enableEffects = PlayerPrefs.GetInt(ENABLE_EFFECTS) == 1;
             }
             if(PlayerPrefs.HasKey(JET_CONTROL_TYPE))
             {

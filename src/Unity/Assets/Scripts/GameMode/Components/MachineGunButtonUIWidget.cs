@@ -61,10 +61,7 @@ public class MachineGunButtonUIWidget : MonoBehaviour, IGameModeUIWidget
         }
     }
     private void Update() {
-        {
-            CurrentMag.fillAmount = ((float)machineGun.CurrentShots / (float)machineGun.Magazine) * 0.9f + 0.1f;
-
-        }
+        CurrentMag.fillAmount = ((float)machineGun.CurrentShots / machineGun.Magazine) * 0.9f + 0.1f;
     }
 
     public void OnReload()

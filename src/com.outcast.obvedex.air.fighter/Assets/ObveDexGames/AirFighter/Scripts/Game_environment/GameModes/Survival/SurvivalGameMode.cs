@@ -309,8 +309,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
     private float GetDistanse()
     {
         Plane plane = new Plane(playerJet.transform.forward, startPosition);
-        float distance = plane.GetDistanceToPoint(playerJet.transform.position);
-        return distance;
+        return plane.GetDistanceToPoint(playerJet.transform.position);
     }
 
     public override void PauseOnOff()
