@@ -82,9 +82,9 @@ public class SpecialMessagesUIWidget : MonoBehaviour, IGameModeUIWidget {
         list[Random.Range(0, list.Count())].ShowSpecialMessage(availablePositions[pos].localPosition);
     }
 
-    private IEnumerator ReliasePositionCoroutine(int num) {
+    private IEnumerator ReliasePositionCoroutine(int pos) {
         yield return new WaitForSeconds(3f);
-        usedPositions.Remove(num);
+        usedPositions.Remove(pos);
     }
 
     private void OnDestroy() {

@@ -145,45 +145,45 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
         if (jetController.GetVertMoveDirection() != 0) {
             lastTangageSpeed = tangageSpeed * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed;
             if ((jetController.GetVertMoveDirection() == 1 && !inverse) || (jetController.GetVertMoveDirection() == -1 && inverse)) {
-                float nextRoll = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * lastTangageSpeed);
-                if (nextRoll > startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
-                    float nextRoll2 = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * tangageSpeed);
-                    if (nextRoll2 < startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
-                        nextRoll = startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed;
+                float nextTangage = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * lastTangageSpeed);
+                if (nextTangage > startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
+                    float nextTangage2 = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * tangageSpeed);
+                    if (nextTangage2 < startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
+                        nextTangage = startEulerTangage + maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed;
                     } else {
-                        nextRoll = nextRoll2;
+                        nextTangage = nextTangage2;
                     }
                 }
-                jet.rotation = Quaternion.Euler(nextRoll, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
+                jet.rotation = Quaternion.Euler(nextTangage, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
             } else {
-                float nextRoll = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * lastTangageSpeed);
-                if (nextRoll < startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
-                    float nextRoll2 = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * tangageSpeed);
-                    if (nextRoll2 > startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
-                        nextRoll = startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed;
+                float nextTangage = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * lastTangageSpeed);
+                if (nextTangage < startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
+                    float nextTangage2 = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * tangageSpeed);
+                    if (nextTangage2 > startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed) {
+                        nextTangage = startEulerTangage - maxTangage * jetController.currentVerticalMobilitySpeed / jetController.verticalMobilitySpeed;
                     } else {
-                        nextRoll = nextRoll2;
+                        nextTangage = nextTangage2;
                     }
                 }
-                jet.rotation = Quaternion.Euler(nextRoll, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
+                jet.rotation = Quaternion.Euler(nextTangage, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
             }
         } else {
             // Возвращаем в положение тангажа из начала уровня
             if (GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) != startEulerTangage) {
                 if (GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) > startEulerTangage) {
                     // Уменьшаем тангаж
-                    float nextRoll = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * lastTangageSpeed);
-                    if (nextRoll < startEulerTangage) {
-                        nextRoll = startEulerTangage;
+                    float nextTangage = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) - (Time.deltaTime * lastTangageSpeed);
+                    if (nextTangage < startEulerTangage) {
+                        nextTangage = startEulerTangage;
                     }
-                    jet.rotation = Quaternion.Euler(nextRoll, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
+                    jet.rotation = Quaternion.Euler(nextTangage, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
                 } else if (GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) < startEulerTangage) {
                     // Увеличиваем тангаж
-                    float nextRoll = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * lastTangageSpeed);
-                    if (nextRoll > startEulerTangage) {
-                        nextRoll = startEulerTangage;
+                    float nextTangage = GeometryUtils.Angle360ToSigned180(jet.rotation.eulerAngles.x) + (Time.deltaTime * lastTangageSpeed);
+                    if (nextTangage > startEulerTangage) {
+                        nextTangage = startEulerTangage;
                     }
-                    jet.rotation = Quaternion.Euler(nextRoll, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
+                    jet.rotation = Quaternion.Euler(nextTangage, jet.rotation.eulerAngles.y, jet.rotation.eulerAngles.z);
                 }
             }
         }
@@ -191,10 +191,10 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
 
     private void UpdateJetBursts() {
         if (jetBursts != null && jetBursts.Count > 0) {
-            float burstdif = Mathf.Lerp(burstLifetimeMin, burstLifetimeMax, jetController.currentDrosselPosition);
+            float burstLifetime = Mathf.Lerp(burstLifetimeMin, burstLifetimeMax, jetController.currentDrosselPosition);
             foreach (var burst in jetBursts) {
                 var burstMain = burst.main;
-                burstMain.startLifetime = burstdif;
+                burstMain.startLifetime = burstLifetime;
             }
         }
     }
@@ -203,13 +203,13 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
         float dif = jetController.currentSpeed - jetController.minSpeed;
         if (dif > 0f) {
             float newAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, dif / (jetController.maxSpeed - jetController.minSpeed));
-            Color temp = trailMaterial.GetColor("_Color");
-            temp.a = newAlpha;
-            trailMaterial.SetColor("_Color", temp);
+            Color trailColor = trailMaterial.GetColor("_Color");
+            trailColor.a = newAlpha;
+            trailMaterial.SetColor("_Color", trailColor);
         } else {
-            Color temp = trailMaterial.GetColor("_Color");
-            temp.a = minTrailAlpha;
-            trailMaterial.SetColor("_Color", temp);
+            Color trailColor = trailMaterial.GetColor("_Color");
+            trailColor.a = minTrailAlpha;
+            trailMaterial.SetColor("_Color", trailColor);
         }
     }
 

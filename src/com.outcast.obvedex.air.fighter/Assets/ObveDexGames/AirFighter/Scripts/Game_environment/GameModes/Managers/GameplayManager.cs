@@ -51,11 +51,11 @@ public class GameplayManager : AbstractComponentManager
     {
         if (_currentGameModeInstance != null)
         {
-            var environments = FindObjectOfType<AbstractGameEnvironment>();
+            var environment = FindObjectOfType<AbstractGameEnvironment>();
 
-            if (environments != null)
+            if (environment != null)
             {
-                _currentGameModeInstance.Initialize(environments);
+                _currentGameModeInstance.Initialize(environment);
             }
         }
         else
